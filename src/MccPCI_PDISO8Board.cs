@@ -19,6 +19,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 		internal MccPCI_PDISO8Board(MccBoard mccBoard)
 			: base(mccBoard)
 		{
+			MaxCameraId = 8;
 			for (int chanNum = MinCameraId; chanNum <= MaxCameraId; chanNum++)
 			{
 				// Each channel gets its own timer and mutexes, and the channels share this board

@@ -18,9 +18,6 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 		internal MccUSB_PDISO8Board(MccBoard mccBoard)
 			: base(mccBoard)
 		{
-			// Runs after the base constructor, which has already built channels up to the earlier
-			// maximum.
-			MaxCameraId = 8;
 		}
 	}
 }

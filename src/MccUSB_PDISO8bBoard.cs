@@ -18,8 +18,6 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 		internal MccUSB_PDISO8bBoard(MccBoard mccBoard)
 			: base(mccBoard)
 		{
-			// Runs after the base constructor has already added channels.
-			MaxCameraId = 8;
 		}
 	}
 }

@@ -90,6 +90,9 @@ public class MccInterfaceTests : IDisposable
 	}
 
 	[Theory]
+	[InlineData(132, 8)]
+	[InlineData(140, 8)]
+	[InlineData(12, 8)]
 	[InlineData(40, 24)]
 	[InlineData(138, 24)]
 	public void GetFirstMccBoardBuildsEachModelWithItsChannelRange(int boardType, int maxChannel)
