@@ -52,21 +52,21 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 		protected abstract void SetRelayImpl();
 		protected abstract void CloseAllRelaysImpl();
 
-		private short currentMaskLow;
+		private static short currentMaskLow;
 		protected short CurrentMaskLow
 		{
 			get { return currentMaskLow; }
 			set { currentMaskLow = value; }
 		}
 
-		private short currentMaskHigh;
+		private static short currentMaskHigh;
 		protected short CurrentMaskHigh
 		{
 			get { return currentMaskHigh; }
 			set { currentMaskHigh = value; }
 		}
 
-		private short currentMask;
+		private static short currentMask;
 		protected short CurrentMask
 		{
 			get { return currentMask; }

@@ -8,7 +8,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 	/// </summary>
 	internal class MccChannelDIO24 : MccChannel
 	{
-		private short currentMask2;
+		private static short currentMask2;
 		protected short CurrentMask2
 		{
 			get { return currentMask2; }
@@ -62,7 +62,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 		protected override void CloseAllRelaysImpl()
 		{
 			// Clears the held masks, then writes them to the hardware.
-			short value = (short)(CurrentMask = CurrentMaskLow = CurrentMaskHigh = 0x0);
+			short value = (short)(CurrentMask2 = CurrentMask = CurrentMaskLow = CurrentMaskHigh = 0x0);
 			SetRelayImpl();
 		}
 	}

@@ -58,8 +58,8 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 
 		protected override void CloseAllRelaysImpl()
 		{
-			// Clears the low and high bytes and then rewrites all ports.
-			short value = (short)(CurrentMaskHigh = CurrentMaskLow = 0x0);
+			// Clears all three bytes and then rewrites all ports.
+			short value = (short)(CurrentMask = CurrentMaskHigh = CurrentMaskLow = 0x0);
 			SetRelayImpl();
 		}
 	}

@@ -139,6 +139,19 @@ public class MccInterfaceTests : IDisposable
 	}
 
 	[Fact]
+	public void OpenRelayKeepsTheOtherHeldRelaysOn()
+	{
+		IMccBoardInterface board = Board("140");
+
+		OpenRelay(board, 1, 1500);
+		WaitFor(() => Writes("AuxPort").Length == 1);
+		OpenRelay(board, 2, 3000);
+
+		WaitFor(() => Count("Relay click because of CloseRelayImpl()") == 2);
+		Assert.Equal(new[] { "0x01", "0x03", "0x02", "0x00" }, Writes("AuxPort"));
+	}
+
+	[Fact]
 	public void OnMccEventReportsEachRequestOnceWhileTheRelayIsHeld()
 	{
 		IMccBoardInterface board = Board("140");
