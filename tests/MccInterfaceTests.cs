@@ -103,6 +103,21 @@ public class MccInterfaceTests : IDisposable
 		Assert.Equal(string.Format("Channel {0} is outside the range of this board: channels 1 to {1}.", maxChannel + 1, maxChannel), ex.Message);
 	}
 
+	[Theory]
+	[InlineData(138, 21, "FirstPortCH")]
+	[InlineData(40, 17, "FirstPortA")]
+	public void GetFirstMccBoardSwitchesOffTheRelaysStillHeld(int boardType, int channel, string port)
+	{
+		IMccBoardInterface board = Board(boardType.ToString());
+		OpenRelay(board, channel, 1500);
+		WaitFor(() => Writes(port).Length == 1);
+
+		MccInterface.GetFirstMccBoard();
+
+		Assert.Equal(new[] { "0x01", "0x00" }, Writes(port));
+		WaitFor(() => Count("Relay click because of CloseRelayImpl()") == 1);
+	}
+
 	[Fact]
 	public void GetFirstMccBoardGivesNullForAnUnsupportedTypeAndThrowsWithoutBoards()
 	{
