@@ -134,9 +134,10 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 				catch (Exception ex)
 				{
 					// After a failure the relay is treated as closed, so the next tick tries to
-					// open it again.
+					// open it again. A failed close (the timer is off by then) is reported too,
+					// although its request's event has already gone out.
 					relayOpen = false;
-					if (needToSendStatusMessage)
+					if (needToSendStatusMessage || !timer.Enabled)
 					{
 						needToSendStatusMessage = false;
 						iMccBoardInterface.FireMccEvent(CurrentEventInformation, ex);
