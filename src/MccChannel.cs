@@ -119,8 +119,9 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 				{
 					DateTime now = DateTime.Now;
 					// Each OpenRelay call pushes timerExpiration forward, so repeated alarms keep
-					// the relay held.
-					if (now > timerExpiration)
+					// the relay held. A request that no tick has served yet is switched first,
+					// even when its hold time has already passed.
+					if (now > timerExpiration && !needToSendStatusMessage)
 					{
 						Trace.WriteLine(string.Format("Timer expired on channel {0} {1}:{2}", channel, now.Minute, now.Second));
 						timer.Enabled = false;

@@ -140,14 +140,15 @@ public class MccInterfaceTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(140, 3, "AuxPort", "0x04")]
-	[InlineData(138, 21, "FirstPortCH", "0x01")]
-	[InlineData(40, 17, "FirstPortA", "0x01")]
-	public void OpenRelaySwitchesTheChannelsBitOnThenOff(int boardType, int channel, string port, string bit)
+	[InlineData(140, 3, "AuxPort", "0x04", 300)]
+	[InlineData(138, 21, "FirstPortCH", "0x01", 300)]
+	[InlineData(40, 17, "FirstPortA", "0x01", 300)]
+	[InlineData(140, 3, "AuxPort", "0x04", 50)]
+	public void OpenRelaySwitchesTheChannelsBitOnThenOff(int boardType, int channel, string port, string bit, int relayOpenTime)
 	{
 		IMccBoardInterface board = Board(boardType.ToString());
 
-		OpenRelay(board, channel, 300);
+		OpenRelay(board, channel, relayOpenTime);
 
 		WaitFor(() => Count("Relay click because of CloseRelayImpl()") == 1);
 		Assert.Equal(new[] { bit, "0x00" }, Writes(port));
