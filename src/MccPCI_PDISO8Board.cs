@@ -24,7 +24,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 			{
 				// Each channel gets its own timer and mutexes, and the channels share this board
 				// object.
-				AddChannel(chanNum, new MccChannelPDIS08(this, (short)chanNum));
+				AddChannel(chanNum, new MccChannelPDISO8(this, (short)chanNum));
 			}
 
 			this[1].CloseAll(); // probably not necessary

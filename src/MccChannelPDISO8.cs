@@ -8,9 +8,9 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 	/// <summary>
 	/// Channel for the 8-relay boards. One byte on the auxiliary port holds all relay states.
 	/// </summary>
-	internal class MccChannelPDIS08 : MccChannel
+	internal class MccChannelPDISO8 : MccChannel
 	{
-		internal MccChannelPDIS08(IMccBoardInterface iMccBoardInterface, short channelId)
+		internal MccChannelPDISO8(IMccBoardInterface iMccBoardInterface, short channelId)
 			: base(iMccBoardInterface, channelId)
 		{
 		}
