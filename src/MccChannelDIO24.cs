@@ -62,7 +62,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 		protected override void CloseAllRelaysImpl()
 		{
 			// Clears the held masks, then writes them to the hardware.
-			short value = (short)(CurrentMask2 = CurrentMask = CurrentMaskLow = CurrentMaskHigh = 0x0);
+			CurrentMask2 = CurrentMask = CurrentMaskLow = CurrentMaskHigh = 0x0;
 			SetRelayImpl();
 		}
 	}

@@ -59,7 +59,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 		protected override void CloseAllRelaysImpl()
 		{
 			// Clears all three bytes and then rewrites all ports.
-			short value = (short)(CurrentMask = CurrentMaskHigh = CurrentMaskLow = 0x0);
+			CurrentMask = CurrentMaskHigh = CurrentMaskLow = 0x0;
 			SetRelayImpl();
 		}
 	}
