@@ -32,7 +32,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 				AddChannel(chanNum, new MccChannelDIO24(this, (short)chanNum));
 			}
 
-			this[1].CloseAll(); // probably not necessary
+			this[MinCameraId].CloseAll(); // probably not necessary
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 				AddChannel(chanNum, new MccChannelPDISO8(this, (short)chanNum));
 			}
 
-			this[1].CloseAll(); // probably not necessary
+			this[MinCameraId].CloseAll(); // probably not necessary
 		}
 	}
 }

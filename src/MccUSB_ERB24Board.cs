@@ -30,7 +30,7 @@ namespace SelvoVan.Interfaces.AlarmWatchPlugIns.AWPICMcc.AWPICMccInterface
 				AddChannel(chanNum, new MccChannelERB24(this, (short)chanNum));
 			}
 
-			this[1].CloseAll(); // probably not necessary
+			this[MinCameraId].CloseAll(); // probably not necessary
 		}
 	}
 }
